@@ -45,7 +45,6 @@ public class LevelController : MonoBehaviour
 	public float SpeedUpOriginalScale = 0.1f;
 	[NonSerialized]
 	public float SpeedUpFinalScale = 1.5f;
-	[NonSerialized]
 	public GameObject[] Cars = new GameObject[4];
 	
 	[NonSerialized]
@@ -206,11 +205,11 @@ public class LevelController : MonoBehaviour
 			{
 				if(scoreCounter < 500)
 				{
-					message.Type = NotificationType.OnSpawnEnemy;
+					message.type = NotificationType.OnSpawnEnemy;
 				}
 				else
 				{
-					message.Type = NotificationType.OnSpawnMultipleEnemies;
+					message.type = NotificationType.OnSpawnMultipleEnemies;
 					EnemyMinSpawnTime = CHANGE_COLOR_LIFE_BAR;
 					// Past 500 points the spawn window narrows as score rises and stops narrowing
 					// at 4000: score 1000 gives a maximum of 2.0s, score 4000 and above gives

@@ -32,6 +32,17 @@ public class SelectCar : MonoBehaviour {
 			if(UICamera.currentTouch.current!=null)
 			{ 
 				string result = UICamera.currentTouch.current.name; 
+				// Go starts the shown car's game, if it is unlocked.
+				if(result.Equals("Go"))
+				{
+					var prefs = SingletonPlayerPref.Instance;
+					if(indexSelected < 2 || prefs.UnlockAllPurchased == 1 || (indexSelected == 2 ? prefs.ThirdCarPurchased : prefs.FourthCarPurchased) == 1)
+					{
+						prefs.PlayerCar = indexSelected;
+						Application.LoadLevel("HowToPlay");
+					}
+					return;
+				}
 
 
 

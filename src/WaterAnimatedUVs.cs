@@ -58,6 +58,10 @@ public class WaterAnimatedUVs : MonoBehaviour {
 			// change.
 			InitialSpeed = 35.0f;
 		}
+		else if( SpeedState == eDiferentSpeeds.kTouchedScreen )
+		{
+			InitialSpeed = touchScreenSpeed;
+		}
 		else if(	(SpeedState != eDiferentSpeeds.kTouchedScreen) &&
 					SpeedState != eDiferentSpeeds.kPlayerHitBack)
 		{
