@@ -109,15 +109,6 @@ public static class Scenes
 		camera.fieldOfView = 70;
 		camera.transform.rotation = Quaternion.Euler(20, 0, 0);
 		Make("BuildingPool").AddComponent<BuildingPool>();
-		var road = Make("Road");
-		road.AddComponent<Renderer>().material = new Material();
-		road.AddComponent<AnimatedUVs>();
-		var water = Make("Water", null, 20);
-		var waves = new Material();
-		waves.SetVector("WaveSpeed", new Vector4(0, 100, 0, 100));
-		water.AddComponent<Renderer>().material = waves;
-		water.AddComponent<WaterAnimatedUVs>();
-
 		var logic = Make("GameLogic");
 		logic.AddComponent<AudioSource>();
 		var level = logic.AddComponent<LevelController>();
@@ -170,6 +161,17 @@ public static class Scenes
 		var pool = logic.AddComponent<EnemyPool>();
 		pool.EnemiesPrefab = new[] { Enemy("EnemyRed"), Enemy("EnemyBlue") };
 		for (var i = 0; i < pool.PositionForEnemy.Length; i++) pool.PositionForEnemy[i] = Make("Lane" + i, null, -6 + 3 * i, 0, 60).transform;
+
+		// After GameLogic, so that on a back hit the road and water hear the level's release of the
+		// touch before the hit.
+		var road = Make("Road");
+		road.AddComponent<Renderer>().material = new Material();
+		road.AddComponent<AnimatedUVs>();
+		var water = Make("Water", null, 20);
+		var waves = new Material();
+		waves.SetVector("WaveSpeed", new Vector4(0, 100, 0, 100));
+		water.AddComponent<Renderer>().material = waves;
+		water.AddComponent<WaterAnimatedUVs>();
 	}
 
 	static GameObject Car(string name)
