@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// App-wide data and the native side's callbacks. One lives across scene loads.
 /// </summary>
-public class AppEventHandler : MonoBehaviour
+public class AppEventHandler : PersistentBehaviour<AppEventHandler>
 {
 	public const string gameName = "Racer";
 	// Ascending scores, and the achievement unlocked at each. Achievements are checked at each
@@ -12,20 +12,6 @@ public class AppEventHandler : MonoBehaviour
 	public static readonly string[] Achievements = { "YOUR_ACHIEVEMENT_ID_1", "YOUR_ACHIEVEMENT_ID_2", "YOUR_ACHIEVEMENT_ID_3", "YOUR_ACHIEVEMENT_ID_4" };
 	
 	public bool FirstAppLaunch = true;
-	
-	private static AppEventHandler instance = null;
-	
-	void Awake()
-	{
-		// A reloaded menu brings its own copy, which goes.
-		if(instance != null)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		instance = this;
-		DontDestroyOnLoad(gameObject);
-	}
 	
 	public static bool IsPlayerGameCenterAuthenticated()
 	{
