@@ -95,6 +95,7 @@ public class LevelController : MonoBehaviour
 	private Ray touchLocationRay;
 	private Color originalLifeColor;
 	private Vector3 touchLocation = Vector3.zero;
+	private Vector3 cameraPosition;
 	private Color dyingColor;
 	private Notification message;
 	private BoolNotification boolMessageAccel;
@@ -126,6 +127,7 @@ public class LevelController : MonoBehaviour
 		fireRate = 0.1f;
 		originalLifeColor = LifeBar.color;
 		dyingColor = Color.red;
+		cameraPosition = GameCamera.transform.position;
 		message = new Notification(NotificationType.OnSpawnEnemy);
 		boolMessageAccel = new BoolNotification(NotificationType.OnTouchedScreenAccel, false);
 		boolMessageFire = new BoolNotification(NotificationType.OnTouchedScreenFire, false);
@@ -228,9 +230,9 @@ public class LevelController : MonoBehaviour
 				// shakeAmount drops by one per frame, not per second, so a shake lasts 10 to 60
 				// frames and fades out as it shrinks.
 				shakeAmount--;
-				// The offset is added to the current camera position each frame and never undone,
-				// so shakes move the camera for good.
-				GameCamera.transform.position = GameCamera.transform.position + new Vector3(UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f) * shakeAmount * 0.002f;
+				// The offset is taken from the camera's place at the start, so the last frame puts
+				// the camera back there.
+				GameCamera.transform.position = cameraPosition + new Vector3(UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f) * Mathf.Max(shakeAmount, 0.0f) * 0.002f;
 			}
 			
 			if(startFireCooldown)
@@ -268,8 +270,8 @@ public class LevelController : MonoBehaviour
 				OnSpeedUpReached();
 				
 				// The loop starts at the saved achievement count, so achievements already earned
-				// are skipped. The count is saved even without a leaderboard login, so those
-				// unlocks are never sent later.
+				// are skipped. The count is saved only with a leaderboard login, so unlocks missed
+				// without one are sent in a later game.
 				for(var i = SingletonPlayerPref.Instance.PlayerAchievements; i < AppEventHandler.AchievementPoints.Length; i++)
 				{						
 					if(scoreCounter >= AppEventHandler.AchievementPoints[i])
@@ -277,8 +279,8 @@ public class LevelController : MonoBehaviour
 						if(AppEventHandler.IsPlayerGameCenterAuthenticated())
 						{
 							AlleTro.Bridge.UnlockAchievement(AppEventHandler.Achievements[i]);
+							SingletonPlayerPref.Instance.PlayerAchievements = i + 1;
 						}
-						SingletonPlayerPref.Instance.PlayerAchievements = i + 1;
 					}
 				}
 			}
