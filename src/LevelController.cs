@@ -162,13 +162,13 @@ public class LevelController : MonoBehaviour
 		tween.from = SpeedUp.transform.localScale;
 		tween.to = new Vector3(SpeedUpFinalScale,SpeedUpFinalScale,SpeedUpFinalScale);
 		
-		var carSelected = Instantiate(Cars[CarSelected],StartPoint.position,StartPoint.rotation) as GameObject;
-		var player2 = carSelected.GetComponent<PlayerControls>();
-		player2.StartPosition = StartPoint;
-		player2.GamePlayPosition = GamePlayPoint;
-		player2.GameCamera = GameCamera;
-		carSelected.transform.parent = transform;
-		player2.Init();
+		var playerCar = Instantiate(Cars[CarSelected],StartPoint.position,StartPoint.rotation) as GameObject;
+		var playerControls = playerCar.GetComponent<PlayerControls>();
+		playerControls.StartPosition = StartPoint;
+		playerControls.GamePlayPosition = GamePlayPoint;
+		playerControls.GameCamera = GameCamera;
+		playerCar.transform.parent = transform;
+		playerControls.Init();
 
 		NotificationCenter.defaultCenter.addListener(OnPlayerDestroyed, NotificationType.OnPlayerDestroyed);
 		NotificationCenter.defaultCenter.addListener(OnIntroDone, NotificationType.OnIntroDone);
@@ -212,10 +212,10 @@ public class LevelController : MonoBehaviour
 				else
 				{
 					message.type = NotificationType.OnSpawnMultipleEnemies;
-					EnemyMinSpawnTime = CHANGE_COLOR_LIFE_BAR;
+					EnemyMinSpawnTime = 0.4f;
 					// Past 500 points the spawn window narrows as score rises and stops narrowing
 					// at 4000: score 1000 gives a maximum of 2.0s, score 4000 and above gives
-					// 0.5s. The minimum reuses the 0.4 life-bar threshold as a spawn time.
+					// 0.5s.
 					EnemyMaxSpawnTime = 2.5f - Mathf.Clamp(scoreCounter, 0, 4000) / 2000.0f;
 				}
 				NotificationCenter.defaultCenter.postNotification(message);
@@ -495,18 +495,17 @@ public class LevelController : MonoBehaviour
 	{
 		// The cast assumes OnVideoShown always carries a BoolNotification, and a true value
 		// replays the level.
-		var boolValue = note as BoolNotification;
-		if(boolValue.varBool)
+		if((note as BoolNotification).varBool)
 		{
-			// The shared spawn notification object is reused with a new type, so its Type has to
+			// The shared spawn notification object is reused with a new type, so its type has to
 			// be set again before every post.
 			message.type = NotificationType.OnPressedPlayAgain;
 			NotificationCenter.defaultCenter.postNotification(message);
 		}
 		else
 		{
-			var success = AlleTro.Message.Create(AppEventHandler.gameName, "Sorry! there are no videos available at the moment.");
-			success.OnComplete += OnMessageClose;
+			var noVideosMessage = AlleTro.Message.Create(AppEventHandler.gameName, "Sorry! there are no videos available at the moment.");
+			noVideosMessage.OnComplete += OnMessageClose;
 		}
 	}
 	
@@ -558,24 +557,21 @@ public class LevelController : MonoBehaviour
 		boolMessageAccel.varBool = false;
 		NotificationCenter.defaultCenter.postNotification(boolMessageAccel);
 		
-		var floatValue = note as FloatNotification;
 		// The shake starts at 10 to 60, a count of frames that Update uses up one per frame.
 		shakeAmount = 50.0f * UnityEngine.Random.value + 10.0f;
-		OnReceiveDamage(floatValue.varFloat);
+		OnReceiveDamage((note as FloatNotification).varFloat);
 	}
 	
 	//Update player life
 	private void OnPlayerHitFromSide(Notification note)
 	{
-		var floatValue = note as FloatNotification;
-		OnReceiveDamage(floatValue.varFloat);
+		OnReceiveDamage((note as FloatNotification).varFloat);
 	}
 	#endregion
 	private void OnReceiveDamage(float damage)
 	{
 		// Damage is given in life points out of 100, so 25 damage takes 0.25 off the bar's fill.
-		float damageAmount = damage / (float)PLAYER_MAX_LIFE;
-		LifeBar.fillAmount -= damageAmount;
+		LifeBar.fillAmount -= damage / PLAYER_MAX_LIFE;
 		// The bar turns red once, when fill first drops below 0.4, and stays red until play again.
 		if(!alreadyChangeColor && LifeBar.fillAmount < CHANGE_COLOR_LIFE_BAR)
 		{
