@@ -137,8 +137,7 @@ public class AnimatedUVs : MonoBehaviour
 	void OnTouchedScreenAccel(Notification note)
 	{
 		// The note must be a BoolNotification: true while held, false on release.
-		BoolNotification value = note as BoolNotification;
-		if(value.varBool)
+		if((note as BoolNotification).varBool)
 		{
 			ChangeState(eDiferentSpeeds.kTouchedScreen);
 		}

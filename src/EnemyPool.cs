@@ -1,6 +1,4 @@
-using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Enemy pool.
@@ -61,14 +59,13 @@ public class EnemyPool : MonoBehaviour {
 
 		// Every pooled enemy is assumed to start with the same constraints as the first one, which
 		// ConfigureEnemy restores on reuse.
-		Rigidbody c = Enemies[0].GetComponent<Rigidbody>();
-		originalConstraints = c.constraints;
+		originalConstraints = Enemies[0].GetComponent<Rigidbody>().constraints;
 
-		NotificationCenter.defaultCenter.addListener(new OnNotificationDelegate(OnPlaceEnemy), NotificationType.OnSpawnEnemy);
-		NotificationCenter.defaultCenter.addListener(new OnNotificationDelegate(OnSpeedUp), NotificationType.OnSpeedUp);
-		NotificationCenter.defaultCenter.addListener(new OnNotificationDelegate(OnTouchedScreenAccel), NotificationType.OnTouchedScreenAccel);
-		NotificationCenter.defaultCenter.addListener(new OnNotificationDelegate(OnPlaceMultipleEnemies), NotificationType.OnSpawnMultipleEnemies);
-        NotificationCenter.defaultCenter.addListener(new OnNotificationDelegate(OnPressedPlayAgain), NotificationType.OnPressedPlayAgain);
+		NotificationCenter.defaultCenter.addListener(OnPlaceEnemy, NotificationType.OnSpawnEnemy);
+		NotificationCenter.defaultCenter.addListener(OnSpeedUp, NotificationType.OnSpeedUp);
+		NotificationCenter.defaultCenter.addListener(OnTouchedScreenAccel, NotificationType.OnTouchedScreenAccel);
+		NotificationCenter.defaultCenter.addListener(OnPlaceMultipleEnemies, NotificationType.OnSpawnMultipleEnemies);
+        NotificationCenter.defaultCenter.addListener(OnPressedPlayAgain, NotificationType.OnPressedPlayAgain);
 	}
 
     /// <summary>
@@ -77,13 +74,13 @@ public class EnemyPool : MonoBehaviour {
     void OnDestroy()
     {
 
-        // Removal passes new delegates built from the same method and target, which compare equal
-        // to the ones added in Start.
-        NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnPlaceEnemy), NotificationType.OnSpawnEnemy);
-        NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnSpeedUp), NotificationType.OnSpeedUp);
-        NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnTouchedScreenAccel), NotificationType.OnTouchedScreenAccel);
-        NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnPlaceMultipleEnemies), NotificationType.OnSpawnMultipleEnemies);
-        NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnPressedPlayAgain), NotificationType.OnPressedPlayAgain);
+        // Removal passes delegates of the same method and target, which compare equal to the ones
+        // added in Start.
+        NotificationCenter.defaultCenter.removeListener(OnPlaceEnemy, NotificationType.OnSpawnEnemy);
+        NotificationCenter.defaultCenter.removeListener(OnSpeedUp, NotificationType.OnSpeedUp);
+        NotificationCenter.defaultCenter.removeListener(OnTouchedScreenAccel, NotificationType.OnTouchedScreenAccel);
+        NotificationCenter.defaultCenter.removeListener(OnPlaceMultipleEnemies, NotificationType.OnSpawnMultipleEnemies);
+        NotificationCenter.defaultCenter.removeListener(OnPressedPlayAgain, NotificationType.OnPressedPlayAgain);
     }
 
 	/// <summary>
@@ -148,9 +145,8 @@ public class EnemyPool : MonoBehaviour {
 	/// </summary>
 	/// <param name="note">Note.</param>
 	void OnSpeedUp(Notification note){
-		FloatNotification n = note as FloatNotification;
 		// Speed changes add up over the round and only affect enemies placed afterwards.
-		EnemiesActualSpeed += n.varFloat;
+		EnemiesActualSpeed += (note as FloatNotification).varFloat;
 	}
 	
 	/// <summary>
@@ -158,8 +154,7 @@ public class EnemyPool : MonoBehaviour {
 	/// </summary>
 	/// <param name="note">Note.</param>
 	void OnTouchedScreenAccel(Notification note){
-		BoolNotification n = note as BoolNotification;
-		ActualTouchScreen = n.varBool;
+		ActualTouchScreen = (note as BoolNotification).varBool;
 	} 
 	
 	/// <summary>

@@ -109,5 +109,3 @@ namespace UnityEngine
 		public RequireComponent(Type type) { }
 	}
 }
-
-namespace UnityEngine.UI { }
