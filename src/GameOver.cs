@@ -22,8 +22,8 @@ public class GameOver : MonoBehaviour {
 
         if (UICamera.currentTouch.current != null)
         {
-            string name = UICamera.currentTouch.current.name;
-            if (name == "PlayAgain")
+            string buttonName = UICamera.currentTouch.current.name;
+            if (buttonName == "PlayAgain")
             {
                 if ( Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
                 {
@@ -50,7 +50,7 @@ public class GameOver : MonoBehaviour {
             }
             else
             {
-                if (name == "ReturnToMenu")
+                if (buttonName == "ReturnToMenu")
                 {
                     message.type = NotificationType.OnPressedReturnToMenu;
                     NotificationCenter.defaultCenter.postNotification(message);

@@ -41,7 +41,7 @@ public class MainMenu : MonoBehaviour
 		{
 			musicManager = GameObject.Find("MusicManager").GetComponent<MusicManager>();
 			//Update toggle based on current music or not
-			bool playSound = SingletonPlayerPref.Instance.SoundOption > 0;
+			bool playSound = SingletonPlayerPref.Instance.SoundOption > SingletonPlayerPref.SoundOff;
 			SoundToggle.value = playSound;
 			EventDelegate.Add(SoundToggle.onChange, OnToggleChanged);
 			// Sound on or off is a global listener volume of 1 or 0. Music keeps playing while
@@ -103,7 +103,7 @@ public class MainMenu : MonoBehaviour
 	//Event callback only for sound toggle
 	void OnToggleChanged()
 	{
-		SingletonPlayerPref.Instance.SoundOption = SoundToggle.value ? 1 : 0;
+		SingletonPlayerPref.Instance.SoundOption = SoundToggle.value ? SingletonPlayerPref.SoundOn : SingletonPlayerPref.SoundOff;
 		AudioListener.volume = SoundToggle.value ? 1 : 0;
 	}
 	
