@@ -272,7 +272,8 @@ public class SingletonPlayerPref
 	}
 
 	/// <summary>
-	/// These members down to Badge have no PlayerPrefs key, so they last only while the app runs.
+	/// This one and those from NextSceneToLoad down to Badge have no PlayerPrefs key, so they last only
+	/// while the app runs.
 	/// </summary>
 	public bool ShouldShowLeaderboard{
 		get{ return LoginFromLeaderboard;}
