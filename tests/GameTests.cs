@@ -1,10 +1,10 @@
-// One test a job of shared/JOBS.md, each driven as a player drives the example.
+// What a player does, one test each, driven as a player drives the example.
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
 	static SingletonPlayerPref Prefs { get { return SingletonPlayerPref.Instance; } }
 
