@@ -31,9 +31,9 @@ public class SelectCar : MonoBehaviour {
 		{ 
 			if(UICamera.currentTouch.current!=null)
 			{ 
-				string result = UICamera.currentTouch.current.name; 
+				string buttonName = UICamera.currentTouch.current.name; 
 				// Go starts the shown car's game, if it is unlocked.
-				if(result.Equals("Go"))
+				if(buttonName.Equals("Go"))
 				{
 					var prefs = SingletonPlayerPref.Instance;
 					if(indexSelected < 2 || prefs.UnlockAllPurchased == 1 || (indexSelected == 2 ? prefs.ThirdCarPurchased : prefs.FourthCarPurchased) == 1)
@@ -56,9 +56,9 @@ public class SelectCar : MonoBehaviour {
 				// up.
 				timeStopNormalize = 0.0f;
 
-				if(result.Equals("PreviousCar")){
+				if(buttonName.Equals("PreviousCar")){
 					indexSelected--;
-				}else if(result.Equals("NextCar"))
+				}else if(buttonName.Equals("NextCar"))
 				{
 					indexSelected++;
 				}
